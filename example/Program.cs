@@ -69,7 +69,7 @@ static class Program
         plane.ReduceEnemyHealth(40);
         enemyCar.ReduceCarHealth(20);
         Say($"plane hit: canvas {plane.mainCanvas.activeSelf}, collider {plane.GetComponent<BoxCollider>().enabled}, targets down {manager.targetsDown}; car animation {enemyCar.GetComponent<Animation>().isPlaying}");
-        Run(4);
+        Run(4.5f);
         Say($"player health {manager.playerHealth}, enemy missile gone {!missile}, plane gone {!plane}, enemy car gone {!enemyCar}");
         Run(0.1f, "FireNuclear");
         nuke.SetActive(true);
