@@ -34,7 +34,7 @@ namespace UnityEngine
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
-    // Its operations are handed on to System.Numerics, whose rotations compose as Unity's do.
+    // Euler, products, inverse and slerp are handed on to System.Numerics, which composes as Unity does.
     public struct Quaternion
     {
         public float x, y, z, w;
