@@ -52,7 +52,7 @@ public class EnemyFireGrounded : MonoBehaviour {
     // Update is called once per frame
     void Update () {
 
-        if (gameObject.name != "EnemyHeli" || gameObject.name != "EnemyTruck" || gameObject.name != "EnemyCarBunch")
+        if (gameObject.name != "EnemyHeli" && gameObject.name != "EnemyTruck" && gameObject.name != "EnemyCarBunch")
         {
             // The target is refetched every frame so it follows whatever GameManager holds as
             // player.

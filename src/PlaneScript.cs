@@ -6,14 +6,16 @@ public class PlaneScript : MonoBehaviour
 	public float enemyHealth;
 	public GameObject mainCanvas;
 	public Slider healthSlider;
+	bool dead;
 
 	public void ReduceEnemyHealth(float damage)
 	{
 		enemyHealth -= damage;
 		healthSlider.value = enemyHealth;
 
-		if (enemyHealth <= 0)
+		if (enemyHealth <= 0 && !dead)
 		{
+			dead = true;
 			mainCanvas.SetActive(false);
 
 			// Only one collider is disabled, and a capsule takes priority over a box.

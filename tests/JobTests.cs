@@ -220,6 +220,7 @@ public class JobTests
     {
         PlaneScript plane = Plane(10, 0);
         plane.ReduceEnemyHealth(40);
+        plane.ReduceEnemyHealth(40);
         Assert.False(plane.mainCanvas.activeSelf || plane.GetComponent<BoxCollider>().enabled);
         Assert.Equal(1, manager.targetsDown);
         Assert.NotNull(GameObject.Find("Blast"));
