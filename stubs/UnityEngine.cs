@@ -42,7 +42,6 @@ namespace UnityEngine
                         if (t != typeof(MonoBehaviour))
                             f.SetValue(component, f.GetValue(c));
                 copy.Attach(component);
-                (component as MonoBehaviour)?.Wake();
             }
             foreach (Transform child in original.transform.children)
                 Copy(child.gameObject, copy.transform);
@@ -87,7 +86,6 @@ namespace UnityEngine
         {
             T component = new T();
             Attach(component);
-            (component as MonoBehaviour)?.Wake();
             return component;
         }
 
@@ -95,6 +93,7 @@ namespace UnityEngine
         {
             component.gameObject = this;
             components.Add(component);
+            (component as MonoBehaviour)?.Wake();
         }
 
         public void SendMessage(string methodName, object value)
