@@ -158,7 +158,7 @@ public class CarController : MonoBehaviour {
             {
                 nextFireTimeSound = Time.time;
                 mainCam.GetComponent<ShakeObject>().ShakeCamera(0.025f, 0.1f);
-                laserBeam = (GameObject)Instantiate(laser, bulletSpawnPosition.position, bulletSpawnPosition.rotation);
+                laserBeam = Instantiate(laser, bulletSpawnPosition.position, bulletSpawnPosition.rotation);
                 Destroy(laserBeam, 0.5f);
 
                 // The laser aims along the camera ray, not from the spawn point like the guns.

@@ -21,7 +21,7 @@ public class CarDamage : MonoBehaviour
         if (health <= 0 && !dead)
         {
             dead = true;
-            GameObject blast1 = Instantiate(blast, transform.position, transform.rotation) as GameObject;
+            GameObject blast1 = Instantiate(blast, transform.position, transform.rotation);
             Destroy(blast1, 2);
             GetComponent<Animation>().Play();
             Destroy(gameObject, 3);

@@ -15,14 +15,14 @@ public class DestroyNuclearObject : MonoBehaviour
         // EnemyTank.
         if (other.gameObject.tag == "Container")
         {
-            GameObject blast1 = (GameObject)Instantiate(blast, other.transform.position, Quaternion.identity);
+            GameObject blast1 = Instantiate(blast, other.transform.position, Quaternion.identity);
             // As with bullets, the container's parent is what gets destroyed.
             Destroy(other.gameObject.transform.parent.gameObject, 1);
             Destroy(blast1, 1);
         }
         else if (other.gameObject.name == "EnemyTank")
         {
-            GameObject blast1 = (GameObject)Instantiate(blast, other.transform.position, Quaternion.identity);
+            GameObject blast1 = Instantiate(blast, other.transform.position, Quaternion.identity);
             Destroy(other.gameObject, 1);
             other.GetComponent<bl_MiniMapItem>().DestroyItem(true);
             Destroy(blast1, 1);

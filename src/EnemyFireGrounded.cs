@@ -60,7 +60,7 @@ public class EnemyFireGrounded : MonoBehaviour {
             if (GameManager.instance.gameOver)
                 return;
 
-            mainCanvas.transform.transform.LookAt(target);
+            mainCanvas.transform.LookAt(target);
 
             playerPos = target.position - transform.position;
 
@@ -159,7 +159,7 @@ public class EnemyFireGrounded : MonoBehaviour {
                
                 if (fire)
                 {
-                    aaG =(GameObject) Instantiate(fire, explosivePosition.position, Quaternion.identity);
+                    aaG = Instantiate(fire, explosivePosition.position, Quaternion.identity);
                 }
                     
             }
@@ -167,7 +167,7 @@ public class EnemyFireGrounded : MonoBehaviour {
             {
                 if (fire)
                 {
-                    aaG = (GameObject)Instantiate(fire, explosivePosition.position, Quaternion.identity);
+                    aaG = Instantiate(fire, explosivePosition.position, Quaternion.identity);
 
                 }
                 
@@ -186,14 +186,14 @@ public class EnemyFireGrounded : MonoBehaviour {
             }
             if (gameObject.name == "EnemyHeli")
             {
-                GameObject blast1 = Instantiate(blast, heliExplosivePos.transform.position, heliExplosivePos.transform.rotation) as GameObject;
+                GameObject blast1 = Instantiate(blast, heliExplosivePos.transform.position, heliExplosivePos.transform.rotation);
                 GetComponent<bl_MiniMapItem>().DestroyItem(true);
                 Destroy(blast1, 2f);
 
             }
             else
             {
-                GameObject blast1 = Instantiate(blast, transform.position, transform.rotation) as GameObject;
+                GameObject blast1 = Instantiate(blast, transform.position, transform.rotation);
                 if (gameObject.GetComponent<WayPoints>())
                 {
                     gameObject.GetComponent<WayPoints>().enabled = false;

@@ -30,7 +30,7 @@ public class EnemyMissileMover : MonoBehaviour
     {
         if (collisionEffect)
         {
-            GameObject blast = Instantiate(collisionEffect, collidedObj.position, transform.rotation) as GameObject;
+            GameObject blast = Instantiate(collisionEffect, collidedObj.position, transform.rotation);
             Destroy(blast, 2f);
         }
     }
