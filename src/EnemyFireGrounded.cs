@@ -33,14 +33,14 @@ public class EnemyFireGrounded : MonoBehaviour {
     Animator anime;
     bool triggerAnime = true;
 
-    Vector3 playerPos;
+    Vector3 toPlayer;
     bool isInRange;
     bool dead;
     RaycastHit hit;
     public Transform explosivePosition;
     public GameObject fire;
     public Transform heliExplosivePos;
-    GameObject aaG;
+    GameObject fireInstance;
 
     void Start()
     {
@@ -62,11 +62,11 @@ public class EnemyFireGrounded : MonoBehaviour {
 
             mainCanvas.transform.LookAt(target);
 
-            playerPos = target.position - transform.position;
+            toPlayer = target.position - transform.position;
 
             // maxRange is compared with a squared distance, so a range of 30 units needs maxRange
             // 900.
-            if (playerPos.sqrMagnitude < maxRange)
+            if (toPlayer.sqrMagnitude < maxRange)
             {
                 isInRange = true;
             }
@@ -159,7 +159,7 @@ public class EnemyFireGrounded : MonoBehaviour {
                
                 if (fire)
                 {
-                    aaG = Instantiate(fire, explosivePosition.position, Quaternion.identity);
+                    fireInstance = Instantiate(fire, explosivePosition.position, Quaternion.identity);
                 }
                     
             }
@@ -167,7 +167,7 @@ public class EnemyFireGrounded : MonoBehaviour {
             {
                 if (fire)
                 {
-                    aaG = Instantiate(fire, explosivePosition.position, Quaternion.identity);
+                    fireInstance = Instantiate(fire, explosivePosition.position, Quaternion.identity);
 
                 }
                 
@@ -207,14 +207,14 @@ public class EnemyFireGrounded : MonoBehaviour {
                 // too.
                 Destroy(gameObject.transform.parent.parent.gameObject, 0.5f);
                 transform.parent.parent.GetComponent<bl_MiniMapItem>().DestroyItem(true);
-                Destroy(aaG, 0.3f);
+                Destroy(fireInstance, 0.3f);
 
             }
             else
             {
                 Destroy(gameObject, 0.2f);
                 GetComponent<bl_MiniMapItem>().DestroyItem(true);
-                Destroy(aaG, 0.2f);
+                Destroy(fireInstance, 0.2f);
             }
             // Every enemy death advances the sub-objective exactly once.
             GameManager.instance.updateSubObjective();

@@ -32,8 +32,8 @@ public class PlaneScript : MonoBehaviour
 			transform.parent = null;
 			GameManager.instance.updateSubObjective();
 			
-			GameObject blastPrefab = Instantiate(blast, transform.position, transform.rotation);
-			Destroy(blastPrefab, 2f);
+			GameObject blast1 = Instantiate(blast, transform.position, transform.rotation);
+			Destroy(blast1, 2f);
 			Destroy(gameObject, 3f);
 		}
 
